@@ -261,6 +261,8 @@ namespace PelnoTec
         /// </summary>
         private void buttonFind_Click(object sender, EventArgs e)
         {
+            OnFindButtonPushed(new CustomEventArgs { Name = textBoxID.Text });
+
             // validated input - is an long integer typed into textBox.
             long value;
             bool stat = Int64.TryParse(textBoxID.Text, out value);
@@ -397,6 +399,7 @@ namespace PelnoTec
         {
             if (initialRun)
             {
+                FormMain.FindButtonPushed += FindButtonPushed;
                 initialRun = false;
             }
 

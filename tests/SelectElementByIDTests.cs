@@ -73,5 +73,22 @@ namespace PelnoTec.Tests
         {
             Assert.Equal(new[] { messageBoxTitle, "Select Element by ID" }, KeyInAndFind(text));
         }
+
+        [Fact]
+        public void FindRaisesFindButtonPushedWithTypedText()
+        {
+            string name = null;
+            EventHandler<CustomEventArgs> handler = (sender, e) => name = e.Name;
+            FormMain.FindButtonPushed += handler;
+            try
+            {
+                KeyInAndFind("abc");
+            }
+            finally
+            {
+                FormMain.FindButtonPushed -= handler;
+            }
+            Assert.Equal("abc", name);
+        }
     }
 }
