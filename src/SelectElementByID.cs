@@ -244,6 +244,8 @@ namespace PelnoTec
             {
                 foreach (Bentley.DgnPlatformNET.DgnAttachment dgnModelAttachment in dgnModelRef.GetDgnAttachments())
                 {
+                    if (null == dgnModelAttachment.GetDgnModel())   // attachment not loaded or missing: nothing to search
+                        continue;
                     Element ele = SearchModel(dgnModelAttachment.GetDgnModel(), eleID);
                     if (null != ele)
                     {
@@ -365,6 +367,10 @@ namespace PelnoTec
                 catch (Exception)
                 {
                     return null;
+                }
+                finally
+                {
+                    sourceDgnFileOwner.Dispose();   // close the source file
                 }
             }
             else

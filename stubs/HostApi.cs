@@ -128,9 +128,11 @@ namespace Bentley.DgnPlatformNET
         public static DgnDocument CreateForLocalFile(string fileName) { throw new NotSupportedException(); }
     }
 
-    public class DgnFileOwner
+    public class DgnFileOwner : IDisposable
     {
         public DgnFile DgnFile { get; }
+
+        public void Dispose() { }
     }
 
     public class DgnFile

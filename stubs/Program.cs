@@ -59,6 +59,9 @@ namespace HostStandIn
                         model.Attachments.Add(new DgnAttachment(attached));
                         model = attached;
                         break;
+                    case "missing":
+                        model.Attachments.Add(new DgnAttachment(null));
+                        break;
                 }
             }
             root.GetDgnFile().GetViewGroups().MakeActive(views, false);

@@ -66,7 +66,7 @@ namespace PelnoTec.Tests
         }
 
         [Theory]
-        [InlineData("999", "Element not found")]
+        [InlineData("999", "Element not found")] // searched past an attachment that is not loaded
         [InlineData("abc", "Invalid input")]
         [InlineData("103", "")] // not graphical: a message box with no title
         public void FindSaysWhyItSelectsNothing(string text, string messageBoxTitle)
