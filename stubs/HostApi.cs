@@ -287,14 +287,11 @@ namespace Bentley.Interop.MicroStationDGN
     {
         public readonly CadInputQueue CadInputQueue = new CadInputQueue();
 
-        public ModelReference ActiveModelReference { get { return new ModelReference(Bentley.MstnPlatformNET.Session.Instance.GetActiveDgnModel()); } }
+        public ModelReference ActiveModelReference { get { return new ModelReference(); } }
     }
 
     public class ModelReference
     {
-        internal readonly DgnModel Model;
-
-        internal ModelReference(DgnModel model) { Model = model; }
     }
 
     public class CadInputQueue
