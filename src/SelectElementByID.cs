@@ -119,7 +119,7 @@ namespace PelnoTec
         /// <param name="nView">the view index</param>
         /// <param name="origin">origin of the scaled element range</param>
         /// <param name="elementDelta">delta used to place element within a volume</param>
-        private void GetViewGeometry(Bentley.DgnPlatformNET.ViewGroup viewGroup, int nView, Bentley.GeometryNET.DPoint3d origin, 
+        private void SetViewGeometry(Bentley.DgnPlatformNET.ViewGroup viewGroup, int nView, Bentley.GeometryNET.DPoint3d origin, 
             Bentley.GeometryNET.DPoint3d elementDelta, Bentley.DgnPlatformNET.DgnModel model)
         {
             // Get the view information
@@ -197,7 +197,7 @@ namespace PelnoTec
                             Bentley.GeometryNET.DPoint3d origin, delta;
                             GetElementGeometry(out origin, out delta, scale);
 
-                            GetViewGeometry(cadOriginalSource,outFirstViewNum,origin,delta,activeDgnModel);
+                            SetViewGeometry(cadOriginalSource,outFirstViewNum,origin,delta,activeDgnModel);
                         }
                     }
             }
