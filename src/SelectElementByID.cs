@@ -125,9 +125,6 @@ namespace PelnoTec
             // Get the view information
             Bentley.DgnPlatformNET.ViewInformation viewInfo = viewGroup.GetViewInformation(nView);
 
-            // Get geometry information
-            Bentley.DgnPlatformNET.ViewGeometryInformation geometryInformation = viewInfo.GetGeometryInformation();
-
             // Use an unrotated view
             Bentley.GeometryNET.DMatrix3d rotation = Bentley.GeometryNET.DMatrix3d.Identity;
 
@@ -168,7 +165,7 @@ namespace PelnoTec
             transientGroup.SetViewInformation(viewInfo,nView);
 
             // Make the view group active
-            Bentley.DgnPlatformNET.ViewGroupStatus status  = model.GetDgnFile().GetViewGroups().MakeActive(transientGroup, false);
+            model.GetDgnFile().GetViewGroups().MakeActive(transientGroup, false);
         }
 
         /// <summary>
@@ -272,11 +269,11 @@ namespace PelnoTec
             {
                 DgnModelRef dgnModelRef = Session.Instance.GetActiveDgnModel();
 
-                Element foundElement = SearchModel(dgnModelRef, Int64.Parse(textBoxID.Text));
+                Element foundElement = SearchModel(dgnModelRef, value);
 
                 if (null == foundElement)
                 {
-                    DialogResult msgResult = MessageBox.Show("Element with ID: " + textBoxID.Text + " not found", "Element not found");
+                    MessageBox.Show("Element with ID: " + textBoxID.Text + " not found", "Element not found");
                 }
                 else
                 {

@@ -221,8 +221,6 @@ namespace Bentley.DgnPlatformNET
         internal bool IsOpen;
         private ViewGeometryInformation geometry_;
 
-        public ViewGeometryInformation GetGeometryInformation() { return geometry_; }
-
         public void SetGeometry(DPoint3d origin, DPoint3d delta, DMatrix3d rotation)
         {
             geometry_ = new ViewGeometryInformation { Origin = origin, Delta = delta, Rotation = rotation };
