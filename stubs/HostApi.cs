@@ -210,25 +210,20 @@ namespace Bentley.DgnPlatformNET
         }
     }
 
-    public struct ViewGeometryInformation
-    {
-        internal DPoint3d Origin, Delta;
-        internal DMatrix3d Rotation;
-    }
-
     public class ViewInformation
     {
         internal bool IsOpen;
-        private ViewGeometryInformation geometry_;
+        private DPoint3d origin_, delta_;
 
         public void SetGeometry(DPoint3d origin, DPoint3d delta, DMatrix3d rotation)
         {
-            geometry_ = new ViewGeometryInformation { Origin = origin, Delta = delta, Rotation = rotation };
+            origin_ = origin;
+            delta_ = delta;
         }
 
         internal ViewInformation Copy() { return (ViewInformation)MemberwiseClone(); }
 
-        public override string ToString() { return "origin " + geometry_.Origin + " delta " + geometry_.Delta; }
+        public override string ToString() { return "origin " + origin_ + " delta " + delta_; }
     }
 }
 
